@@ -412,6 +412,7 @@ namespace Opacy
 			this.treeView1.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.treeView1.ImageList = this.imageList1;
 			this.treeView1.Indent = 19;
+			this.treeView1.PathSeparator = System.IO.Path.DirectorySeparatorChar.ToString();
 			this.treeView1.Location = new System.Drawing.Point(0, 0);
 			this.treeView1.Name = "treeView1";
 			this.treeView1.SelectedImageIndex = 1;
@@ -2075,6 +2076,69 @@ namespace Opacy
 		}
 
 
+		private void NewNode(string path)
+		{
+			NodePath=path;
+			StartLine=0;
+			Matrix=(int)nmUDmatrix.Value;
+			Fn=new string[0];
+			PxClear();
+			if(path=="" || !Directory.Exists(path))
+			{
+				tbFileName.Text=CaptionSelectAnyFolder;
+				return;
+			}
+
+			ButtonScroll();
+			string[] fs=Directory.GetFiles(path);
+			Array.Sort(fs);
+			System.Collections.ArrayList an=new System.Collections.ArrayList();
+			System.Collections.ArrayList ab=new System.Collections.ArrayList();
+			System.Collections.ArrayList ad=new System.Collections.ArrayList();
+			int dc=0;
+			for(int i=0;i<fs.Length;i++)
+			{
+				FileInfo fi=new FileInfo(fs[i]);
+				int kb=(int)(fi.Length/1024);
+				if(!AppendixCheck(fi.Name) ||
+					(0<nmUDImageSizeL.Value && kb<nmUDImageSizeL.Value) ||
+					(0<nmUDImageSizeU.Value && nmUDImageSizeU.Value<kb) ||
+					fi.Name.ToLower().IndexOf(KeyWord.ToLower())<0)
+					continue;
+				an.Add(fs[i]);
+				ab.Add(kb);
+				ad.Add(fi.LastWriteTime.ToShortDateString());
+				dc+=kb;
+			}
+			bnScrollUp.Text="△";
+			bnScrollUp.Enabled=false;
+			if(SoManyPicture(an.Count) || SoMuchData(dc,an.Count))
+				return;
+			if(an.Count==0)
+			{
+				tbFileName.Text=CaptionNoPicture;
+				return;
+			}
+			Fn=(string[])an.ToArray(typeof(string));
+			Fb=(int[])ab.ToArray(typeof(int));
+			Fd=(string[])ad.ToArray(typeof(string));
+
+			if(cbGame.Checked && Matrix==0)
+			{
+				Shuffle(Fn);
+				GameCount=0;
+				GamePassTime=new DateTime(0);
+				tmGamePassTime.Start();
+			}
+			else if(cbGame.Checked && Matrix==1)
+			{
+				SlideShow();
+			}
+			CreateMatrix();
+			SetPicture();
+			ButtonEnable();
+		}
+
 		private void SlideShow()
 		{
 			plWiden=false;
@@ -2481,7 +2545,7 @@ namespace Opacy
 					{
 						try
 						{
-							if(cbImageCompress.Checked==true && 500<Fb[i] &&
+							if(cbImageCompress.Checked==true && 500<Fb[i+j] &&
 								(0<Fn[i+j].IndexOf(".tif") ||
 								0<Fn[i+j].IndexOf(".TIF") ||
 								0<Fn[i+j].IndexOf(".bmp") ||
@@ -2505,7 +2569,7 @@ namespace Opacy
 							{
 								tb[i].Text=LastName(Fn[i+j],"y");
 								if(cbGame.Checked==false)
-									tb[i].Text+="\r\n"+FbString(i)+"\r\n"+Fd[i];
+									tb[i].Text+="\r\n"+FbString(i+j)+"\r\n"+Fd[i+j];
 								else if(cbGame.Checked==true && 0>=nmUDmatrix.Value)
 								{
 									tb[i].Text="close";
@@ -2578,7 +2642,7 @@ namespace Opacy
 		private string LastName(string s,string sp)
 		{
 			string[] b= s.Split('.');
-			if(sp=="y")b=s.Split('\\');
+			if(sp=="y")b=s.Split(System.IO.Path.DirectorySeparatorChar);
 			return (b[b.Length-1]).ToLower();
 		}
 

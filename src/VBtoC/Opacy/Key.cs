@@ -23,7 +23,7 @@ namespace Opacy
 
         public string GetSystemStartTime()
         {
-            DirectoryInfo di = new DirectoryInfo(Environment.SystemDirectory);
+            DirectoryInfo di = new DirectoryInfo(Environment.SystemDirectory != "" ? Environment.SystemDirectory : Path.GetPathRoot(Environment.CurrentDirectory));
             var ds = di.CreationTime.ToShortDateString();
 						var ss = ds.Split("/".ToCharArray());
             var s1 = ss[0] + ss[1] + ss[2];
