@@ -500,7 +500,7 @@ namespace Opacy
 						}
 						pbMagnifier.Image = Image.FromFile(Fn[PxNo + StartLine * Matrix]);
 						SetSize();
-						lbFileName.Text = LastName(Fn[PxNo + StartLine * Matrix], "y") + " " + FbString(PxNo) + " " + Fd[PxNo];
+						lbFileName.Text = LastName(Fn[PxNo + StartLine * Matrix], "y") + " " + FbString(PxNo + StartLine * Matrix) + " " + Fd[PxNo + StartLine * Matrix];
 					}
 					catch (Exception err)
 					{
@@ -640,7 +640,7 @@ namespace Opacy
 
 			if (sp == "y")
 			{
-				d = s.Split('\\');
+				d = s.Split(Path.DirectorySeparatorChar);
 			}
 
 			int m = d.Length;
@@ -839,7 +839,7 @@ namespace Opacy
 				return;
 			}
 
-			if (System.IO.File.Exists(dir + "\\" + LastName(TempImage, "y")))
+			if (System.IO.File.Exists(dir + Path.DirectorySeparatorChar + LastName(TempImage, "y")))
 			{
 				msg1 = TempImage + " は \r\n";
 				msg2 = dir + " に存在します。";
@@ -851,7 +851,7 @@ namespace Opacy
 
 			try
 			{
-				System.IO.File.Copy(TempImage, dir + "\\" + LastName(TempImage, "y"));
+				System.IO.File.Copy(TempImage, dir + Path.DirectorySeparatorChar + LastName(TempImage, "y"));
 				msg1 = TempImage + " を \r\n";
 				msg2 = dir + " にコピーしました。";
 				ttl = "コピー完了";
@@ -926,7 +926,7 @@ namespace Opacy
 				return;
 			}
 
-			if (System.IO.File.Exists(CopyDir1 + "\\" + LastName(TempImage, "y")))
+			if (System.IO.File.Exists(CopyDir1 + Path.DirectorySeparatorChar + LastName(TempImage, "y")))
 			{
 				msg1 = TempImage + " は \r\n";
 				msg2 = CopyDir1 + " に存在します。";
@@ -938,7 +938,7 @@ namespace Opacy
 
 			try
 			{
-				System.IO.File.Copy(TempImage, CopyDir1 + "\\" + LastName(TempImage, "y"));
+				System.IO.File.Copy(TempImage, CopyDir1 + Path.DirectorySeparatorChar + LastName(TempImage, "y"));
 
 				if (CopyConfirm)
 				{
@@ -1035,7 +1035,7 @@ namespace Opacy
 
 			System.IO.FileInfo fi = new System.IO.FileInfo(TempImage);
 
-			if (System.IO.File.Exists(fi.DirectoryName + "\\" + fn))
+			if (System.IO.File.Exists(fi.DirectoryName + Path.DirectorySeparatorChar + fn))
 			{
 				msg2 = "同じ名前のファイルが存在します";
 				ttl = "ファイル名変更中断";
@@ -1054,7 +1054,7 @@ namespace Opacy
 
 			try
 			{
-				fi.CopyTo(fi.DirectoryName + "\\" + fn);
+				fi.CopyTo(fi.DirectoryName + Path.DirectorySeparatorChar + fn);
 				StreamWriter sw = System.IO.File.CreateText(CurDir + "\\DeleteFile.txt");
 				sw.WriteLine(TempImage);
 				sw.Close();

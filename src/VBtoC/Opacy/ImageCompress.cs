@@ -464,6 +464,7 @@ namespace Opacy
 			{
 				num7 = 2;
 			}
+			int num5 = num4;
 			num4 /= num7;
 			num3 /= num7;
 
@@ -511,7 +512,11 @@ namespace Opacy
 				}
 				if (num7 > 1)
 				{
-					s1.Seek((num4 * num7 * (num8 * (num7 - 1))), SeekOrigin.Current);
+					s1.Seek((num7 * ((num5 * num10 + 31) / 32 * 4) - num4 * num7 * num8), SeekOrigin.Current);
+				}
+				for (int i3 = num4 * num8; i3 % 4 != 0; i3++)
+				{
+					ms.WriteByte(0);
 				}
 			}
 
