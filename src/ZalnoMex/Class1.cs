@@ -412,7 +412,6 @@ namespace Opacy
 			this.treeView1.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.treeView1.ImageList = this.imageList1;
 			this.treeView1.Indent = 19;
-			this.treeView1.PathSeparator = System.IO.Path.DirectorySeparatorChar.ToString();
 			this.treeView1.Location = new System.Drawing.Point(0, 0);
 			this.treeView1.Name = "treeView1";
 			this.treeView1.SelectedImageIndex = 1;
@@ -2061,9 +2060,9 @@ namespace Opacy
 				Mode="";
 				return;
 			}
-			TempTreeViewDirectory=treeView1.SelectedNode.FullPath;			
+			TempTreeViewDirectory=GetPathFromNode(treeView1.SelectedNode);			
 			if(plSystem.Visible==true)return;
-			NewNode(treeView1.SelectedNode.FullPath);			
+			NewNode(GetPathFromNode(treeView1.SelectedNode));			
 		}
 
 
@@ -2611,7 +2610,7 @@ namespace Opacy
 			string s="";
 			if(Fb[c]<1000)
 				s=Fb[c].ToString()+"KB";
-			else if(1000<Fb[c])
+			else
 			{
 				s=(Fb[c]/1000).ToString()+"MB";
 			}
@@ -2728,7 +2727,7 @@ namespace Opacy
 		private void cmI1_1_Click(object sender, System.EventArgs e)
 		{
 			if(treeView1.SelectedNode==null)return;
-			sp.CopyDir1=treeView1.SelectedNode.FullPath;
+			sp.CopyDir1=GetPathFromNode(treeView1.SelectedNode);
 			cmI1_1.Text=LastName(sp.CopyDir1,"y");
 			toolTipAs.SetToolTip(lblCopyDir1,sp.CopyDir1);
 			lblCopyDir1.Text=LastName(sp.CopyDir1,"y");
@@ -2736,7 +2735,7 @@ namespace Opacy
 		private void cmI1_2_Click(object sender, System.EventArgs e)
 		{
 			if(treeView1.SelectedNode==null)return;
-			sp.CopyDir2=treeView1.SelectedNode.FullPath;
+			sp.CopyDir2=GetPathFromNode(treeView1.SelectedNode);
 			cmI1_2.Text=LastName(sp.CopyDir2,"y");
 			toolTipAs.SetToolTip(lblCopyDir2,sp.CopyDir2);
 			lblCopyDir2.Text=LastName(sp.CopyDir2,"y");
@@ -2744,7 +2743,7 @@ namespace Opacy
 		private void cmI1_3_Click(object sender, System.EventArgs e)
 		{
 			if(treeView1.SelectedNode==null)return;
-			sp.CopyDir3=treeView1.SelectedNode.FullPath;
+			sp.CopyDir3=GetPathFromNode(treeView1.SelectedNode);
 			cmI1_3.Text=LastName(sp.CopyDir3,"y");
 			toolTipAs.SetToolTip(lblCopyDir3,sp.CopyDir3);
 			lblCopyDir3.Text=LastName(sp.CopyDir3,"y");
@@ -2752,7 +2751,7 @@ namespace Opacy
 		private void cmI1_4_Click(object sender, System.EventArgs e)
 		{
 			if(treeView1.SelectedNode==null)return;
-			sp.CopyDir4=treeView1.SelectedNode.FullPath;
+			sp.CopyDir4=GetPathFromNode(treeView1.SelectedNode);
 			cmI1_4.Text=LastName(sp.CopyDir4,"y");
 			toolTipAs.SetToolTip(lblCopyDir4,sp.CopyDir4);
 			lblCopyDir4.Text=LastName(sp.CopyDir4,"y");
@@ -2761,7 +2760,7 @@ namespace Opacy
 		private void cmI2_1_Click(object sender, System.EventArgs e)
 		{
 			if(treeView1.SelectedNode==null)return;
-			sp.ShortcutDir1=treeView1.SelectedNode.FullPath;
+			sp.ShortcutDir1=GetPathFromNode(treeView1.SelectedNode);
 			cmI2_1.Text=LastName(sp.ShortcutDir1,"y");
 			toolTipAs.SetToolTip(bnShortcutDir1,sp.ShortcutDir1);
 			toolTipAs.SetToolTip(lblShortcutDir1,sp.ShortcutDir1);
@@ -2770,7 +2769,7 @@ namespace Opacy
 		private void cmI2_2_Click(object sender, System.EventArgs e)
 		{
 			if(treeView1.SelectedNode==null)return;
-			sp.ShortcutDir2=treeView1.SelectedNode.FullPath;
+			sp.ShortcutDir2=GetPathFromNode(treeView1.SelectedNode);
 			cmI2_2.Text=LastName(sp.ShortcutDir2,"y");
 			toolTipAs.SetToolTip(bnShortcutDir2,sp.ShortcutDir2);
 			toolTipAs.SetToolTip(lblShortcutDir2,sp.ShortcutDir2);
@@ -2779,7 +2778,7 @@ namespace Opacy
 		private void cmI2_3_Click(object sender, System.EventArgs e)
 		{
 			if(treeView1.SelectedNode==null)return;
-			sp.ShortcutDir3=treeView1.SelectedNode.FullPath;
+			sp.ShortcutDir3=GetPathFromNode(treeView1.SelectedNode);
 			cmI2_3.Text=LastName(sp.ShortcutDir3,"y");
 			toolTipAs.SetToolTip(bnShortcutDir3,sp.ShortcutDir3);
 			toolTipAs.SetToolTip(lblShortcutDir3,sp.ShortcutDir3);
@@ -2788,7 +2787,7 @@ namespace Opacy
 		private void cmI2_4_Click(object sender, System.EventArgs e)
 		{
 			if(treeView1.SelectedNode==null)return;
-			sp.ShortcutDir4=treeView1.SelectedNode.FullPath;
+			sp.ShortcutDir4=GetPathFromNode(treeView1.SelectedNode);
 			cmI2_4.Text=LastName(sp.ShortcutDir4,"y");
 			toolTipAs.SetToolTip(bnShortcutDir4,sp.ShortcutDir4);
 			toolTipAs.SetToolTip(lblShortcutDir4,sp.ShortcutDir4);

@@ -155,6 +155,31 @@ namespace Opacy.Tests
 		}
 
 		[Fact]
+		public void AFolderDirectlyUnderTheRootShowsAndServesAsCopyAndShortcutFolder()
+		{
+			string top = "/opacy-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			Directory.CreateDirectory(top);
+			try
+			{
+				File.Copy(Img("a.png", 10, 10, Color.Red), Path.Combine(top, "a.png"));
+				Open();
+				Choose(top);
+				Assert.Equal(new[] { "a.png" }, Shown());
+				Call(Win, "cmI1_1_Click", null, EventArgs.Empty);
+				Call(Win, "cmI2_1_Click", null, EventArgs.Empty);
+				Assert.Equal(top, W<Opacy.SystemPr>("sp").CopyDir1);
+				Choose(Dir);
+				Call(Win, "bnShortcut_Click", W<Button>("bnShortcutDir1"), EventArgs.Empty);
+				Loaded();
+				Assert.Equal(new[] { "a.png" }, Shown());
+			}
+			finally
+			{
+				Directory.Delete(top, true);
+			}
+		}
+
+		[Fact]
 		public void CopyFolderFromTheTreeMenuShowsInTheSettingsPanel()
 		{
 			Open();
@@ -216,11 +241,14 @@ namespace Opacy.Tests
 		public void NamesOptionLabelsEachCellAndRightClickShowsOnlyTheNames()
 		{
 			Img("a.png", 10, 10, Color.Red);
+			using (FileStream f = new FileStream(Img("b.png", 10, 10, Color.Red), FileMode.Append))
+				f.SetLength(1000 * 1024);
 			Open();
 			Settings(() => W<CheckBox>("cbFileName").Checked = true);
 			Choose(Dir);
 			TextBox tb = W<TextBox[]>("tb")[0];
 			Assert.StartsWith("a.png\r\n0KB\r\n", tb.Text);
+			Assert.StartsWith("b.png\r\n1MB\r\n", W<TextBox[]>("tb")[1].Text);
 			Call(Win, "px_MouseDown", Px()[0], Mouse(MouseButtons.Right));
 			Assert.False(Px()[0].Visible);
 			Assert.Equal(Color.WhiteSmoke, tb.BackColor);
