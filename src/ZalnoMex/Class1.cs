@@ -2472,7 +2472,7 @@ namespace Opacy
 				quotient=Math.DivRem(i,Matrix , out surplus);
 				pxleft[i]=surplus *pxwidth;
 				pxtop[i] =quotient*pxheight;
-				if(cbFileName.Checked)
+				if(cbFileName.Checked && tb!=null && i<tb.Length)
 				{
 					tb[i].Left   = pxleft[i];
 					tb[i].Top    = pxtop[i];

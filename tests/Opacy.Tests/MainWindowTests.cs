@@ -244,7 +244,8 @@ namespace Opacy.Tests
 			using (FileStream f = new FileStream(Img("b.png", 10, 10, Color.Red), FileMode.Append))
 				f.SetLength(1000 * 1024);
 			Open();
-			Settings(() => W<CheckBox>("cbFileName").Checked = true);
+			Choose(Dir);
+			Settings(() => { W<CheckBox>("cbFileName").Checked = true; Win.Invalidate(); Pump(1000); });
 			Choose(Dir);
 			TextBox tb = W<TextBox[]>("tb")[0];
 			Assert.StartsWith("a.png\r\n0KB\r\n", tb.Text);
