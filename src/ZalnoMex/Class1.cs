@@ -1412,6 +1412,7 @@ namespace Opacy
 		private void bnQuit_Click(object sender, System.EventArgs e)
 		{
 			if(Veridation()==false)return;
+			if(SpThread!=null && SpThread.IsAlive==true)SpThread.Abort();
 			this.Dispose();
 		}
 
@@ -2077,6 +2078,7 @@ namespace Opacy
 
 		private void NewNode(string path)
 		{
+			if(SpThread!=null && SpThread.IsAlive==true)SpThread.Abort();
 			NodePath=path;
 			StartLine=0;
 			Matrix=(int)nmUDmatrix.Value;
@@ -2134,8 +2136,8 @@ namespace Opacy
 				SlideShow();
 			}
 			CreateMatrix();
-			SetPicture();
 			ButtonEnable();
+			SetPicture();
 		}
 
 		private void SlideShow()
@@ -2525,16 +2527,44 @@ namespace Opacy
 
 
 			Mode="Busy";
-			Cursor=System.Windows.Forms.Cursors.WaitCursor;
 			ImageCompress ic=new ImageCompress();
 			int iMatrix=Matrix*Matrix;
 			int j=StartLine*Matrix;
 			int FnLength=Fn.Length;
+			OnFormThread(delegate
+			{
+			Cursor=System.Windows.Forms.Cursors.WaitCursor;
 			progressBar1.Maximum=iMatrix;
 			progressBar1.Visible=true;
+			});
 
 			for(int i=0; i<iMatrix; i++)
+				OnFormThread(delegate{ SetPictureCell(i,j,FnLength,ic); });
+			OnFormThread(delegate
 			{
+				progressBar1.Visible=false;
+			Cursor=System.Windows.Forms.Cursors.Default;
+			Mode="";
+			if(bnScrollUp.Text=="中断")
+			{
+				bnScrollUp.Text="△";
+				bnScrollUp.Enabled=false;
+			}
+			});
+			if(SpThread!=null && SpThread.IsAlive==true)SpThread.Abort();
+		}
+
+		// 読み込みのスレッド (分割数 0) からは、コントロールをフォームのスレッドで変える
+		private void OnFormThread(MethodInvoker m)
+		{
+			if(InvokeRequired)
+				Invoke(m);
+			else
+				m();
+		}
+
+		private void SetPictureCell(int i,int j,int FnLength,ImageCompress ic)
+		{
 				px[i].Name="";
 				progressBar1.Value=i;
 
@@ -2593,16 +2623,6 @@ namespace Opacy
 					px[i].Width=pxwidth;
 					px[i].Height=pxheight;
 				}
-			}
-				progressBar1.Visible=false;
-			Cursor=System.Windows.Forms.Cursors.Default;
-			Mode="";
-			if(bnScrollUp.Text=="中断")
-			{
-				bnScrollUp.Text="△";
-				bnScrollUp.Enabled=false;
-			}
-			if(SpThread!=null && SpThread.IsAlive==true)SpThread.Abort();
 		}
 
 		private string FbString(int c)

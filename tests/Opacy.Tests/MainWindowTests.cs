@@ -49,6 +49,34 @@ namespace Opacy.Tests
 		}
 
 		[Fact]
+		public void StopHaltsTheLoadAndAFolderChosenDuringALoadReplacesIt()
+		{
+			for (int i = 0; i < 9; i++)
+				Img(i + ".png", 40, 30, Color.Red);
+			string sub = Path.Combine(Dir, "sub");
+			Directory.CreateDirectory(sub);
+			File.Copy(Path.Combine(Dir, "0.png"), Path.Combine(sub, "x.png"));
+			File.Copy(Path.Combine(Dir, "1.png"), Path.Combine(sub, "y.png"));
+			Open();
+			// the loading thread takes the folder's count, then waits for the form's thread, which runs these calls first
+			Call(Win, "NewNode", Dir);
+			Button up = W<Button>("bnScrollUp");
+			Assert.Equal("中断", up.Text);
+			Assert.True(up.Enabled);
+			Call(Win, "bnScrollUp_Click", null, EventArgs.Empty);
+			Loaded();
+			Assert.Equal("△", up.Text);
+			Assert.All(Px(), p => Assert.Null(p.Image));
+
+			Call(Win, "NewNode", Dir);
+			System.Threading.Thread.Sleep(200);
+			Call(Win, "NewNode", sub);
+			Loaded();
+			Assert.Equal(new[] { "x.png", "y.png" }, Shown());
+			Assert.NotNull(Px()[1].Image);
+		}
+
+		[Fact]
 		public void NewNodeClearsTheViewForAMissingFolderAnEmptyOneAndACancelledPrompt()
 		{
 			Img("a.png", 40, 30, Color.Red);
@@ -353,9 +381,15 @@ namespace Opacy.Tests
 			Assert.False(Win.IsDisposed);
 			Assert.False(File.Exists(SystemPr));
 			W<CheckBox>("cbpng").Checked = true;
+			// quit while a folder loads: the loading thread stops with the window
+			Img("a.png", 40, 30, Color.Red);
+			Call(Win, "NewNode", Dir);
+			System.Threading.Thread.Sleep(200);
 			Call(Win, "bnQuit_Click", null, EventArgs.Empty);
+			Pump();
 			Assert.True(Win.IsDisposed);
 			Assert.True(File.Exists(SystemPr));
+			Assert.False(W<System.Threading.Thread>("SpThread").IsAlive);
 		}
 	}
 }

@@ -32,6 +32,8 @@ namespace Opacy.Tests
 			File.Delete(Cur + "\\DeleteFile.txt");
 			File.Delete(Cur + "\\MagSizePr.txt");
 			Directory.CreateDirectory(Dir);
+			// as under a debugger: a control touched by a thread other than the form's throws
+			Control.CheckForIllegalCrossThreadCalls = true;
 			dialogs.Interval = 50;
 			dialogs.Tick += AnswerDialog;
 			dialogs.Start();
@@ -104,12 +106,12 @@ namespace Opacy.Tests
 			Pump(700);
 		}
 
-		// the images' loading thread (分割数 0) ends before the view is read
+		// the images' loading thread (分割数 0), which hands each cell to the form's thread, ends before the view is read
 		protected void Loaded()
 		{
 			Thread t = W<Thread>("SpThread");
-			if (t != null)
-				t.Join(20000);
+			for (DateTime end = DateTime.Now.AddSeconds(20); t != null && t.IsAlive && DateTime.Now < end; Thread.Sleep(10))
+				Application.DoEvents();
 			Pump(100);
 		}
 
