@@ -61,6 +61,7 @@ namespace Opacy
 			int stripofs = 0;
 			int offsetad = 0;
 			int cnt = 0;
+			int entcnt = 0;
 
 			//--- 先頭から ---
 			s1.Position = 0;
@@ -83,15 +84,14 @@ namespace Opacy
 							break;
 						default:
 							//--- ERROR ---
+							s1.Close();
+							s2.Close();
 							return false;
 					}
 					break;
 			}
 
-			if (btm == 0x4D)
-			{
-				BigEndian = true;
-			}
+			BigEndian = btm == 0x4D;
 
 			//--- ここから先は内部は規定されているのでLSB/MSB等に関係なく取りやすい方法で取る ---
 			if (BigEndian == false)
@@ -106,6 +106,8 @@ namespace Opacy
 			//--- これも保険 ---
 			if (ttype != 42)
 			{
+				s1.Close();
+				s2.Close();
 				return false;
 			}
 
@@ -152,6 +154,10 @@ namespace Opacy
 					tp[i1] = (short)MICon(br, 2);
 					lenge[i1] = MICon(br, 4);
 					val[i1] = MICon(br, 4);
+					if (tp[i1] == 3 && lenge[i1] == 1)
+					{
+						val[i1] = (val[i1] >> 16) & 0xFFFF;
+					}
 				}
 
 				//--- 必要な要素(TIFフォーマットはこれしか/ATとTLで足りるはずだが) ---
@@ -180,6 +186,8 @@ namespace Opacy
 			}
 			if (stripc < 20)
 			{
+				s1.Close();
+				s2.Close();
 				return false;
 			}
 
@@ -255,7 +263,9 @@ namespace Opacy
 					case 296:
 					case 320:
 						//--- テーブル類はパスする(無くてもいい要素) ---
-						if (1 < lenge[i1] || 2147483647 < val[i1])
+						//--- 分数は LONG 2 つ、4 バイトに収まらない値はオフセットの先にある ---
+						entcnt = (tp[i1] == 5 || tp[i1] == 10) ? lenge[i1] * 2 : lenge[i1];
+						if (4 < Getbyte(tp[i1]) * entcnt)
 						{
 							ms.Position = 10 + (i1 * 12) + 8;
 							bw.Write((int)ms.Length);
@@ -278,7 +288,7 @@ namespace Opacy
 							}
 							else
 							{
-								for (int i2 = 0; i2 < lenge[i1]; i2++)
+								for (int i2 = 0; i2 < entcnt; i2++)
 								{
 									if (BigEndian == false)
 									{
@@ -295,6 +305,7 @@ namespace Opacy
 											bw.Write(br.ReadByte());
 											s1.Position -= 2;
 										}
+										s1.Position += entsize + 1;
 
 									}
 								}
@@ -375,18 +386,10 @@ namespace Opacy
 		{
 			int[] bytec = new int[nbyte];
 			int i1 = 0;
-			int holi = 0;
+			int holi = nbyte;
 			for (int i2 = 0; i2 < nbyte; i2++)
 			{
 				bytec[i2] = br.ReadByte();
-				if (0 < bytec[i2])
-				{
-					holi = i2 + 1;
-				}
-			}
-			if (nbyte < 3)
-			{
-				holi = nbyte;
 			}
 			for (int i3 = 0; i3 < holi; i3++)
 			{
@@ -433,6 +436,7 @@ namespace Opacy
 			var bfType2 = br.ReadChar();
 			if (bfType1 != Convert.ToChar("B"))
 			{
+				s1.Close();
 				return false;
 			}
 			byte[] so = new byte[8];
@@ -474,6 +478,12 @@ namespace Opacy
 			if (8 < num10)
 			{
 				num8 = (int)(num10 / 8);
+			}
+			//--- 1 バイトに満たない画素は間引けない ---
+			if (num10 < 8)
+			{
+				s1.Close();
+				return false;
 			}
 			
 			ms.SetLength(num + num4 * num3 * 3 + 1000);

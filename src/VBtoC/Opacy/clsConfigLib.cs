@@ -16,10 +16,11 @@ namespace Opacy
 
 		public bool Write(object O)
 		{
+			Stream s1 = null;
 			try
 			{
 				BinaryFormatter f1 = new BinaryFormatter();
-				Stream s1 = new FileStream(fn, FileMode.Create, FileAccess.Write, FileShare.None);
+				s1 = new FileStream(fn, FileMode.Create, FileAccess.Write, FileShare.None);
 
 				f1.Serialize(s1, O);
 				s1.Close();
@@ -28,6 +29,10 @@ namespace Opacy
 			}
 			catch
 			{
+				if (s1 != null)
+				{
+					s1.Close();
+				}
 				return false;
 			}
 
