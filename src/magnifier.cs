@@ -150,6 +150,8 @@ namespace Opacy
 
 		private int hookProcHandle;
 
+		private tagCBTProc hookProc;
+
 		private ContextMenu contextMenu1;
 
 		private Label lbFileName;
@@ -438,6 +440,7 @@ namespace Opacy
 				if (Control.MousePosition.X < pl10 || Control.MousePosition.X > pw10 || Control.MousePosition.Y < pt10 || Control.MousePosition.Y > ph10)
 				{
 					Dispose(true);
+					return;
 				}
 			}
 
@@ -497,6 +500,7 @@ namespace Opacy
 						if (pbMagnifier.Image != null)
 						{
 							pbMagnifier.Image.Dispose();
+							pbMagnifier.Image = null;
 						}
 						pbMagnifier.Image = Image.FromFile(Fn[PxNo + StartLine * Matrix]);
 						SetSize();
@@ -515,6 +519,7 @@ namespace Opacy
 				lbFileName.Text = "";
 				pbMagnifier.Image = null;
 				PreviousPxNo = -1;
+				TempImage = "";
 			}
 		}
 
@@ -708,6 +713,7 @@ namespace Opacy
 				if (Trace && maxWidth < magWidth)
 				{
 					magWidth = maxWidth;
+					magHeight = (int)(maxWidth * magRatio);
 				}
 				SetSize();
 			}
@@ -790,7 +796,8 @@ namespace Opacy
 		{
 			IntPtr cbtHook = GetWindowLong(base.Handle, -6);
 			int ThreadID = GetCurrentThreadId();
-			hookProcHandle = SetWindowsHookEx(5, CBTProc, cbtHook, ThreadID);
+			hookProc = new tagCBTProc(CBTProc);
+			hookProcHandle = SetWindowsHookEx(5, hookProc, cbtHook, ThreadID);
 			if (hookProcHandle != 0)
 			{
 				return true;
@@ -898,6 +905,11 @@ namespace Opacy
 
 		private void mI4_MoveImage_Click(object sender, System.EventArgs e)
 		{
+			if (TempImage == "")
+			{
+				PopUpMenu = false;
+				return;
+			}
 			if ((System.IO.File.GetAttributes(TempImage) & FileAttributes.ReadOnly) != 0)
 			{
 				msg2 = " は読み取り専用です。";
@@ -972,6 +984,11 @@ namespace Opacy
 
 		private void mI5_DeleteImage_Click(object sender, System.EventArgs e)
 		{
+			if (TempImage == "")
+			{
+				PopUpMenu = false;
+				return;
+			}
 			if ((System.IO.File.GetAttributes(TempImage) & FileAttributes.ReadOnly) != 0)
 			{
 				msg2 = " は読み取り専用です。";
@@ -1002,6 +1019,11 @@ namespace Opacy
 
 		private void mI6_ChangeName_Click(object sender, System.EventArgs e)
 		{
+			if (TempImage == "")
+			{
+				PopUpMenu = false;
+				return;
+			}
 			if ((System.IO.File.GetAttributes(TempImage) & FileAttributes.ReadOnly) != 0)
 			{
 				msg2 = " は読み取り専用です。";

@@ -91,6 +91,7 @@ namespace Opacy
 		int StartLine=0;
 		int GameCount=0;
 		System.DateTime GamePassTime;
+		System.DateTime GameStartTime;
 
 		double PxAspect;
 
@@ -1913,7 +1914,7 @@ namespace Opacy
 
 		private void tmGamePassTime_Tick(object sender, System.EventArgs e)
 		{
-			GamePassTime=GamePassTime.AddMilliseconds(10);
+			GamePassTime=new DateTime(DateTime.Now.Ticks-GameStartTime.Ticks);
 			tbFileName.Text=GamePassTime.ToLongTimeString()+" / "+GameCount.ToString();
 		}
 
@@ -2129,6 +2130,7 @@ namespace Opacy
 				Shuffle(Fn);
 				GameCount=0;
 				GamePassTime=new DateTime(0);
+				GameStartTime=DateTime.Now;
 				tmGamePassTime.Start();
 			}
 			else if(cbGame.Checked && Matrix==1)
@@ -2260,9 +2262,9 @@ namespace Opacy
 			int n,p,q;
 			for(int i=0; i<str.Length; i++)
 			{
-				n=(int)Math.Ceiling(rnd.NextDouble()*(str.Length-1));
+				n=rnd.Next(str.Length);
 				p=(int)Math.Ceiling(rnd.NextDouble()*(str.Length-1));
-				q=(int)Math.Ceiling(rnd.NextDouble()*(str.Length-1));
+				q=rnd.Next(str.Length);
 				t   = str2[n];
 				str2[n]= str2[q];
 				str2[q]= t;
@@ -2514,6 +2516,7 @@ namespace Opacy
 			bnScrollUp.Enabled=true;
 			progressBar1.Visible=true;
 
+			if(SpThread!=null && SpThread.IsAlive==true)SpThread.Abort();
 			SpThread= new System.Threading.Thread(new System.Threading.ThreadStart(this.tSetPicture));
 			SpThread.Start();
 		}
@@ -2567,6 +2570,9 @@ namespace Opacy
 		{
 				px[i].Name="";
 				progressBar1.Value=i;
+				if(px[i].Image!=null)
+					px[i].Image.Dispose();
+				px[i].Image=null;
 
 				if(i+j<FnLength)
 				{
@@ -2586,8 +2592,10 @@ namespace Opacy
 								px[i].Image= Image.FromStream(st);
 							}
 							else
+							{
+								st.Close();
 								px[i].Image= Image.FromFile(Fn[i+j]);
-							st.Close();
+							}
 							}
 							else
 							{
@@ -2609,7 +2617,13 @@ namespace Opacy
 						}
 						catch
 						{
-							px[i].Image= Image.FromFile(Fn[i+j]);
+							try
+							{
+								px[i].Image= Image.FromFile(Fn[i+j]);
+							}
+							catch
+							{
+							}
 						}
 					}
 				}
@@ -2933,6 +2947,9 @@ namespace Opacy
 				StPoint.X=EdPoint.X=pxwidth*i-1;
 				g1.DrawLine(pen2,StPoint,EdPoint);
 			}
+			pen1.Dispose();
+			pen2.Dispose();
+			g1.Dispose();
 		}
 
 		private void cbImageCompress_CheckedChanged(object sender, System.EventArgs e)

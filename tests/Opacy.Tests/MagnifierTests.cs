@@ -88,6 +88,36 @@ namespace Opacy.Tests
 		}
 
 		[Fact]
+		public void APictureThatCantBeReadSaysSoAndLeavesTheMagnifierEmpty()
+		{
+			Prepare("a.png");
+			File.WriteAllText(Path.Combine(Dir, "b.png"), "x");
+			Choose(Dir);
+			Magnifier m = Magnify(0);
+			Cursor.Position = Centre(1);
+			Call(m, "SetPicture");
+			Pump(200);
+			Assert.Single(Seen);
+			Assert.Null(Get<PictureBox>(m, "pbMagnifier").Image);
+		}
+
+		[Fact]
+		public void MoveDeleteAndRenameDoNothingOverAnEmptyCell()
+		{
+			Prepare("a.png", "b.png", "c.png");
+			Magnifier m = Magnify(0);
+			Cursor.Position = Centre(3);
+			Call(m, "SetPicture");
+			Menu(m, "mI4_MoveImage_Click");
+			Menu(m, "mI5_DeleteImage_Click");
+			Menu(m, "mI6_ChangeName_Click");
+			Assert.False(m.IsDisposed);
+			Assert.False(File.Exists(Cur + "\\DeleteFile.txt"));
+			Assert.False(File.Exists(Path.Combine(Copy1, "a.png")));
+			Assert.Empty(Seen);
+		}
+
+		[Fact]
 		public void OnTheSecondPageTheLabelShowsThatImagesSizeAndDate()
 		{
 			for (int i = 1; i <= 6; i++)

@@ -39,9 +39,11 @@ namespace Opacy.Tests
 			Img("b.png", 40, 30, Color.Blue);
 			Img("A.jpg", 40, 30, Color.Red);
 			File.WriteAllText(Path.Combine(Dir, "note.txt"), "x");
+			// a picture that can't be read leaves its cell empty
+			File.WriteAllText(Path.Combine(Dir, "c.png"), "x");
 			Open();
 			Choose(Dir);
-			Assert.Equal(new[] { "A.jpg", "b.png" }, Names());
+			Assert.Equal(new[] { "A.jpg", "b.png", "c.png" }, Names());
 			Assert.Equal(4, Px().Length);
 			Assert.Equal(new[] { "a.jpg", "b.png" }, Shown());
 			Assert.NotNull(Px()[1].Image);
@@ -74,6 +76,18 @@ namespace Opacy.Tests
 			Loaded();
 			Assert.Equal(new[] { "x.png", "y.png" }, Shown());
 			Assert.NotNull(Px()[1].Image);
+
+			// more pictures than the 15 x 15 cells: the wheel turns to the next page during the load, and 中断 stops that page's load
+			for (int i = 9; i < 226; i++)
+				File.Copy(Path.Combine(Dir, "0.png"), Path.Combine(Dir, i + ".png"));
+			Call(Win, "NewNode", Dir);
+			System.Threading.Thread first = W<System.Threading.Thread>("SpThread");
+			Call(Win, "Opacy_MouseWheel", null, Mouse(MouseButtons.None, -120));
+			Call(Win, "bnScrollUp_Click", null, EventArgs.Empty);
+			for (DateTime end = DateTime.Now.AddSeconds(20); first.IsAlive && DateTime.Now < end; System.Threading.Thread.Sleep(10))
+				Application.DoEvents();
+			Pump(100);
+			Assert.Empty(Shown());
 		}
 
 		[Fact]
@@ -152,8 +166,11 @@ namespace Opacy.Tests
 			Choose(Dir);
 			Assert.Equal(new[] { "e1.bmp", "e2.bmp", "e3.bmp", "e4.bmp" }, Shown());
 			Assert.Equal("▼ 1", W<Button>("bnScrollDown").Text);
+			Image e1 = Px()[0].Image;
 			Call(Win, "bnScrollDown_Click", null, EventArgs.Empty);
 			Assert.Equal(new[] { "e5.bmp", "e6.bmp" }, Shown());
+			// the first page's pictures are released
+			Assert.Throws<ArgumentException>(() => e1.Width);
 			FileInfo e5 = new FileInfo(Path.Combine(Dir, "e5.bmp"));
 			Assert.Equal("e5.bmp\r\n" + e5.Length / 1024 + "KB\r\n" + e5.LastWriteTime.ToShortDateString(), W<TextBox[]>("tb")[0].Text);
 			Assert.Equal("▲ 1", W<Button>("bnScrollUp").Text);
