@@ -1,13 +1,11 @@
 using Microsoft.VisualBasic;
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Resources;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using Opacy;
 
 namespace Opacy
 {
@@ -52,13 +50,13 @@ namespace Opacy
 
 		private int pvHeight;
 
-		private int pl10;
+		private int traceLeft;
 
-		private int pw10;
+		private int traceRight;
 
-		private int pt10;
+		private int traceTop;
 
-		private int ph10;
+		private int traceBottom;
 
 		private int mw2;
 
@@ -226,9 +224,9 @@ namespace Opacy
 			pvHeight = ph;
 			magWidth = mw;
 			magRatio = mr;
-			magHeight = (int)((double)magWidth * magRatio);
-			UThreshold = Convert.ToDouble(uth) / 100.0;
-			LThreshold = Convert.ToDouble(lth) / 100.0;
+			magHeight = (int)(magWidth * magRatio);
+			UThreshold = uth / 100.0;
+			LThreshold = lth / 100.0;
 			Acceleration = ac;
 			Matrix = mx;
 			StartLine = sl;
@@ -257,10 +255,10 @@ namespace Opacy
 			SetOpacity();
 			base.Left = Control.MousePosition.X - base.Width / 2;
 			base.Top = Control.MousePosition.Y - base.Height / 2;
-			pl10 = pvLeft + 2;
-			pw10 = pvLeft + pvWidth - 4;
-			pt10 = pvTop + 2;
-			ph10 = pvTop + pvHeight - 4;
+			traceLeft = pvLeft + 2;
+			traceRight = pvLeft + pvWidth - 4;
+			traceTop = pvTop + 2;
+			traceBottom = pvTop + pvHeight - 4;
 			mw2 = magWidth / 2;
 			mh2 = magHeight / 2;
 		}
@@ -272,7 +270,7 @@ namespace Opacy
 				SaveWidth();
 				if (components != null)
 				{
-					((IDisposable)components).Dispose();
+					components.Dispose();
 				}
 			}
 			base.Dispose(disposing);
@@ -302,7 +300,7 @@ namespace Opacy
 			this.tmRockOn = new Timer(this.components);
 			this.plMagnifier.SuspendLayout();
 			this.SuspendLayout();
-			((Menu)this.contextMenu1).MenuItems.AddRange(new MenuItem[]
+			this.contextMenu1.MenuItems.AddRange(new MenuItem[]
 			{
 				this.mI3_SaveImage,
 				this.mI4_MoveImage,
@@ -311,68 +309,68 @@ namespace Opacy
 				this.mI1_Stretch,
 				this.mI2_Shrink
 			});
-			((MenuItem)this.mI3_SaveImage).Index = 0;
-			((MenuItem)this.mI3_SaveImage).Text = "ファイルのコピー";
-			((MenuItem)this.mI3_SaveImage).Click += new EventHandler(this.mI3_SaveImage_Click);
-			((MenuItem)this.mI4_MoveImage).Index = 1;
-			((MenuItem)this.mI4_MoveImage).Text = "ファイルの移動";
-			((MenuItem)this.mI4_MoveImage).Click += new EventHandler(this.mI4_MoveImage_Click);
-			((MenuItem)this.mI5_DeleteImage).Index = 2;
-			((MenuItem)this.mI5_DeleteImage).Text = "ファイルの削除";
-			((MenuItem)this.mI5_DeleteImage).Click += new EventHandler(this.mI5_DeleteImage_Click);
-			((MenuItem)this.mI6_ChangeName).Index = 3;
-			((MenuItem)this.mI6_ChangeName).Text = "ファイル名変更";
-			((MenuItem)this.mI6_ChangeName).Click += new EventHandler(this.mI6_ChangeName_Click);
-			((MenuItem)this.mI1_Stretch).Index = 4;
-			((MenuItem)this.mI1_Stretch).Text = "拡大";
-			((MenuItem)this.mI1_Stretch).Click += new EventHandler(this.mI1_Stretch_Click);
-			((MenuItem)this.mI2_Shrink).Index = 5;
-			((MenuItem)this.mI2_Shrink).Text = "縮小";
-			((MenuItem)this.mI2_Shrink).Click += new EventHandler(this.mI2_Shrink_Click);
-			((Control)this.lbFileName).BackColor = Color.WhiteSmoke;
+			this.mI3_SaveImage.Index = 0;
+			this.mI3_SaveImage.Text = "ファイルのコピー";
+			this.mI3_SaveImage.Click += new EventHandler(this.mI3_SaveImage_Click);
+			this.mI4_MoveImage.Index = 1;
+			this.mI4_MoveImage.Text = "ファイルの移動";
+			this.mI4_MoveImage.Click += new EventHandler(this.mI4_MoveImage_Click);
+			this.mI5_DeleteImage.Index = 2;
+			this.mI5_DeleteImage.Text = "ファイルの削除";
+			this.mI5_DeleteImage.Click += new EventHandler(this.mI5_DeleteImage_Click);
+			this.mI6_ChangeName.Index = 3;
+			this.mI6_ChangeName.Text = "ファイル名変更";
+			this.mI6_ChangeName.Click += new EventHandler(this.mI6_ChangeName_Click);
+			this.mI1_Stretch.Index = 4;
+			this.mI1_Stretch.Text = "拡大";
+			this.mI1_Stretch.Click += new EventHandler(this.mI1_Stretch_Click);
+			this.mI2_Shrink.Index = 5;
+			this.mI2_Shrink.Text = "縮小";
+			this.mI2_Shrink.Click += new EventHandler(this.mI2_Shrink_Click);
+			this.lbFileName.BackColor = Color.WhiteSmoke;
 			this.lbFileName.BorderStyle = BorderStyle.Fixed3D;
-			((Control)this.lbFileName).Location = new Point(2, 274);
-			((Control)this.lbFileName).Name = "lbFileName";
-			((Control)this.lbFileName).Size = new Size(360, 14);
-			((Control)this.lbFileName).TabIndex = 1;
+			this.lbFileName.Location = new Point(2, 274);
+			this.lbFileName.Name = "lbFileName";
+			this.lbFileName.Size = new Size(360, 14);
+			this.lbFileName.TabIndex = 1;
 			this.lbFileName.TextAlign = ContentAlignment.BottomLeft;
 			this.plMagnifier.AutoScroll = true;
 			this.plMagnifier.AutoScrollMinSize = new Size(20, 0);
 			this.plMagnifier.BorderStyle = BorderStyle.Fixed3D;
-			((Control)this.plMagnifier).Controls.Add(this.pbMagnifier);
-			((Control)this.plMagnifier).Location = new Point(2, 2);
-			((Control)this.plMagnifier).Name = "plMagnifier";
-			((Control)this.plMagnifier).Size = new Size(360, 270);
-			((Control)this.plMagnifier).TabIndex = 2;
-			((Control)this.pbMagnifier).BackColor = Color.White;
-			((Control)this.pbMagnifier).Location = new Point(2, 2);
-			((Control)this.pbMagnifier).Name = "pbMagnifier";
-			((Control)this.pbMagnifier).Size = new Size(360, 270);
+			this.plMagnifier.Controls.Add(this.pbMagnifier);
+			this.plMagnifier.Location = new Point(2, 2);
+			this.plMagnifier.Name = "plMagnifier";
+			this.plMagnifier.Size = new Size(360, 270);
+			this.plMagnifier.TabIndex = 2;
+			this.pbMagnifier.BackColor = Color.White;
+			this.pbMagnifier.Location = new Point(2, 2);
+			this.pbMagnifier.Name = "pbMagnifier";
+			this.pbMagnifier.Size = new Size(360, 270);
 			this.pbMagnifier.SizeMode = PictureBoxSizeMode.StretchImage;
 			this.pbMagnifier.TabIndex = 4;
 			this.pbMagnifier.TabStop = false;
-			((Control)this.pbMagnifier).MouseUp += new MouseEventHandler(this.pbMagnifier_MouseUp);
-			((Control)this.pbMagnifier).MouseMove += new MouseEventHandler(this.pbMagnifier_MouseMove);
-			((Control)this.pbMagnifier).MouseDown += new MouseEventHandler(this.pbMagnifier_MouseDown);
-			((Menu)this.contextMenu2).MenuItems.AddRange(new MenuItem[]
+			this.pbMagnifier.MouseUp += new MouseEventHandler(this.pbMagnifier_MouseUp);
+			this.pbMagnifier.MouseMove += new MouseEventHandler(this.pbMagnifier_MouseMove);
+			this.pbMagnifier.MouseDown += new MouseEventHandler(this.pbMagnifier_MouseDown);
+			this.contextMenu2.MenuItems.AddRange(new MenuItem[]
 			{
 				this.mI1Copy,
 				this.mI2Copy,
 				this.mI3Copy,
 				this.mI4Copy
 			});
-			((MenuItem)this.mI1Copy).Index = 0;
-			((MenuItem)this.mI1Copy).Text = "";
-			((MenuItem)this.mI1Copy).Click += new EventHandler(this.mI1Copy_Click);
-			((MenuItem)this.mI2Copy).Index = 1;
-			((MenuItem)this.mI2Copy).Text = "";
-			((MenuItem)this.mI2Copy).Click += new EventHandler(this.mI2Copy_Click);
-			((MenuItem)this.mI3Copy).Index = 2;
-			((MenuItem)this.mI3Copy).Text = "";
-			((MenuItem)this.mI3Copy).Click += new EventHandler(this.mI3Copy_Click);
-			((MenuItem)this.mI4Copy).Index = 3;
-			((MenuItem)this.mI4Copy).Text = "";
-			((MenuItem)this.mI4Copy).Click += new EventHandler(this.mI4Copy_Click);
+			this.mI1Copy.Index = 0;
+			this.mI1Copy.Text = "";
+			this.mI1Copy.Click += new EventHandler(this.mI1Copy_Click);
+			this.mI2Copy.Index = 1;
+			this.mI2Copy.Text = "";
+			this.mI2Copy.Click += new EventHandler(this.mI2Copy_Click);
+			this.mI3Copy.Index = 2;
+			this.mI3Copy.Text = "";
+			this.mI3Copy.Click += new EventHandler(this.mI3Copy_Click);
+			this.mI4Copy.Index = 3;
+			this.mI4Copy.Text = "";
+			this.mI4Copy.Click += new EventHandler(this.mI4Copy_Click);
 			this.tmDoubleClick.Interval = 500;
 			this.tmDoubleClick.Tick += new EventHandler(this.tmDoubleClick_Tick);
 			this.tmDisposeClick.Interval = 1000;
@@ -396,17 +394,17 @@ namespace Opacy
 			base.TopMost = true;
 			base.MouseWheel += new MouseEventHandler(this.pbMagnifier_MouseWheel);
 			base.Activated += new EventHandler(this.Magnifier_Activated);
-			((Control)this.plMagnifier).ResumeLayout(false);
+			this.plMagnifier.ResumeLayout(false);
 			this.ResumeLayout(false);
 		}
 
 		public int CBTProc(int nCode, IntPtr wParam, int lParam)
 		{
-			if (nCode == 5 && hook)
+			if (nCode == HCBT_ACTIVATE && hook)
 			{
 				int X = Control.MousePosition.X - msgboxleft;
 				int Y = Control.MousePosition.Y - msgboxtop;
-				SetWindowPos(wParam, IntPtr.Zero, X, Y, 0, 0, 0x0001 | 0x0004 | 0x0010);
+				SetWindowPos(wParam, IntPtr.Zero, X, Y, 0, 0, SWP_NOSIZE | SWP_NOZORDER | SWP_NOACTIVATE);
 				UnhookWindowsHookEx(hookProcHandle);
 			}
 			return 0;
@@ -437,7 +435,7 @@ namespace Opacy
 			}
 			if (Trace)
 			{
-				if (Control.MousePosition.X < pl10 || Control.MousePosition.X > pw10 || Control.MousePosition.Y < pt10 || Control.MousePosition.Y > ph10)
+				if (Control.MousePosition.X < traceLeft || Control.MousePosition.X > traceRight || Control.MousePosition.Y < traceTop || Control.MousePosition.Y > traceBottom)
 				{
 					Dispose(true);
 					return;
@@ -452,7 +450,7 @@ namespace Opacy
 				Opacity = 1.0;
 				return;
 			}
-			if (((double)Acceleration) < Math.Abs((int)(PreviousX - Control.MousePosition.X)) + Math.Abs((int)(PreviousY - Control.MousePosition.Y)))
+			if (Acceleration < Math.Abs(PreviousX - Control.MousePosition.X) + Math.Abs(PreviousY - Control.MousePosition.Y))
 			{
 				Opacity = 0.2;
 			}
@@ -462,7 +460,7 @@ namespace Opacy
 			}
 
 			SetPicture();
-			if (Math.Abs((int)(PreviousX - Control.MousePosition.X)) + Math.Abs((int)(PreviousY - Control.MousePosition.Y)) < 4)
+			if (Math.Abs(PreviousX - Control.MousePosition.X) + Math.Abs(PreviousY - Control.MousePosition.Y) < 4)
 			{
 				return;
 			}
@@ -537,21 +535,21 @@ namespace Opacy
 		{
 			int nh = pvHeight / Matrix;
 			int nw = pvWidth / Matrix;
-			int ch = ((Control.MousePosition.Y) - pvTop) % nh;
-			int cw = ((Control.MousePosition.X) - pvLeft) % nw;
+			int ch = (Control.MousePosition.Y - pvTop) % nh;
+			int cw = (Control.MousePosition.X - pvLeft) % nw;
 			int nph = PreviousPxNo % Matrix;
-			double thw = Convert.ToDouble(nw / 2) * (1.0 - UThreshold);
-			double thh = Convert.ToDouble(nh / 2) * (1.0 - UThreshold);
+			double thw = nw / 2 * (1.0 - UThreshold);
+			double thh = nh / 2 * (1.0 - UThreshold);
 			if (System.Math.Abs(ch - nh / 2) < thh && System.Math.Abs(cw - nw / 2) < thw)
 			{
-				Point cp = new Point(pvLeft + nw * nph + nw / 2, pvTop + nh * ((int)(PreviousPxNo / Matrix)) + nh / 2);
+				Point cp = new Point(pvLeft + nw * nph + nw / 2, pvTop + nh * (PreviousPxNo / Matrix) + nh / 2);
 				Cursor.Position = cp;
 			}
 		}
 
 		private int GetPxNo(int x, int y)
 		{
-			return System.Convert.ToInt32(y / (pvHeight / Matrix) * Matrix + x / (pvWidth / Matrix));
+			return y / (pvHeight / Matrix) * Matrix + x / (pvWidth / Matrix);
 		}
 
 		private void SetOpacity()
@@ -573,7 +571,7 @@ namespace Opacy
 			}
 			else
 			{
-				FbStr = ((int)(Fb[c] / 1000)).ToString() + "MB";
+				FbStr = (Fb[c] / 1000).ToString() + "MB";
 			}
 			return FbStr;
 		}
@@ -794,10 +792,10 @@ namespace Opacy
 
 		private bool GetCBThook()
 		{
-			IntPtr cbtHook = GetWindowLong(base.Handle, -6);
+			IntPtr cbtHook = GetWindowLong(base.Handle, GWL_HINSTANCE);
 			int ThreadID = GetCurrentThreadId();
 			hookProc = new tagCBTProc(CBTProc);
-			hookProcHandle = SetWindowsHookEx(5, hookProc, cbtHook, ThreadID);
+			hookProcHandle = SetWindowsHookEx(WH_CBT, hookProc, cbtHook, ThreadID);
 			if (hookProcHandle != 0)
 			{
 				return true;
