@@ -1558,7 +1558,6 @@ namespace Opacy
 			KeyWord="";
 			SetTitle();
 
-			Matrix=0;
 			Matrix=(int)nmUDmatrix.Value;
 			if(Matrix==0 && px!=null)
 				PxClear();
@@ -2159,7 +2158,7 @@ namespace Opacy
 		{
 			if(nmUDmatrix.Value==0 && nmUDnof.Value!=0 && nmUDnof.Value < i)
 			{
-				string str="画像数は " +i.ToString().ToUpper()+" です。\r\n表示しますか？";
+				string str="画像数は " +i.ToString()+" です。\r\n表示しますか？";
 				string cap="確認";
 				if(MessageBox.Show(str, cap, MessageBoxButtons.OKCancel, MessageBoxIcon.Question)==DialogResult.Cancel)
 				{
@@ -2171,10 +2170,10 @@ namespace Opacy
 		}
 		private bool SoMuchData(int Dc,int i)
 		{
-			Dc=Convert.ToInt32(Dc/1000);
+			Dc=Dc/1000;
 			if(nmUDmatrix.Value==0 && nmUDdcp.Value!=0 && nmUDdcp.Value <= Dc)
 			{
-				string str="総画像データは " +Dc.ToString().ToUpper()+" MBです。\r\n表示しますか？";
+				string str="総画像データは " +Dc.ToString()+" MBです。\r\n表示しますか？";
 				string cap="確認";
 				if(MessageBox.Show(str, cap, MessageBoxButtons.OKCancel, MessageBoxIcon.Question)==DialogResult.Cancel)
 				{
@@ -2259,11 +2258,10 @@ namespace Opacy
 			Array.Copy(str,0,str2,str.Length-d,d);
 			string t="";
 			Random rnd=new System.Random((int)DateTime.Now.Ticks);
-			int n,p,q;
+			int n,q;
 			for(int i=0; i<str.Length; i++)
 			{
 				n=rnd.Next(str.Length);
-				p=(int)Math.Ceiling(rnd.NextDouble()*(str.Length-1));
 				q=rnd.Next(str.Length);
 				t   = str2[n];
 				str2[n]= str2[q];
@@ -2336,9 +2334,6 @@ namespace Opacy
 		private void treeView1_MouseLeave(object sender, System.EventArgs e)
 		{
 			if(cbExpand.Checked==false)return;
-			int cuMX=MousePosition.Y;
-			int frMx=this.Top;
-
 			if(this.Left< MousePosition.X-5)
 			{
 				if(this.Top+25<MousePosition.Y)	{return;	}
@@ -2536,9 +2531,9 @@ namespace Opacy
 			int FnLength=Fn.Length;
 			OnFormThread(delegate
 			{
-			Cursor=System.Windows.Forms.Cursors.WaitCursor;
-			progressBar1.Maximum=iMatrix;
-			progressBar1.Visible=true;
+				Cursor=System.Windows.Forms.Cursors.WaitCursor;
+				progressBar1.Maximum=iMatrix;
+				progressBar1.Visible=true;
 			});
 
 			for(int i=0; i<iMatrix; i++)
@@ -2546,13 +2541,13 @@ namespace Opacy
 			OnFormThread(delegate
 			{
 				progressBar1.Visible=false;
-			Cursor=System.Windows.Forms.Cursors.Default;
-			Mode="";
-			if(bnScrollUp.Text=="中断")
-			{
-				bnScrollUp.Text="△";
-				bnScrollUp.Enabled=false;
-			}
+				Cursor=System.Windows.Forms.Cursors.Default;
+				Mode="";
+				if(bnScrollUp.Text=="中断")
+				{
+					bnScrollUp.Text="△";
+					bnScrollUp.Enabled=false;
+				}
 			});
 			if(SpThread!=null && SpThread.IsAlive==true)SpThread.Abort();
 		}
@@ -2568,24 +2563,24 @@ namespace Opacy
 
 		private void SetPictureCell(int i,int j,int FnLength,ImageCompress ic)
 		{
-				px[i].Name="";
-				progressBar1.Value=i;
-				if(px[i].Image!=null)
-					px[i].Image.Dispose();
-				px[i].Image=null;
+			px[i].Name="";
+			progressBar1.Value=i;
+			if(px[i].Image!=null)
+				px[i].Image.Dispose();
+			px[i].Image=null;
 
-				if(i+j<FnLength)
+			if(i+j<FnLength)
+			{
+				if(Fn[i+j]!=null)
 				{
-					if(Fn[i+j]!=null)
+					try
 					{
-						try
+						if(cbImageCompress.Checked==true && 500<Fb[i+j] &&
+							(0<Fn[i+j].IndexOf(".tif") ||
+							0<Fn[i+j].IndexOf(".TIF") ||
+							0<Fn[i+j].IndexOf(".bmp") ||
+							0<Fn[i+j].IndexOf(".BMP")))
 						{
-							if(cbImageCompress.Checked==true && 500<Fb[i+j] &&
-								(0<Fn[i+j].IndexOf(".tif") ||
-								0<Fn[i+j].IndexOf(".TIF") ||
-								0<Fn[i+j].IndexOf(".bmp") ||
-								0<Fn[i+j].IndexOf(".BMP")))
-							{
 							MemoryStream st=new MemoryStream(0);
 							if(ic.SetCompressImage(Fn[i+j],ref st))
 							{
@@ -2596,47 +2591,47 @@ namespace Opacy
 								st.Close();
 								px[i].Image= Image.FromFile(Fn[i+j]);
 							}
-							}
-							else
+						}
+						else
+						{
+							px[i].Image= Image.FromFile(Fn[i+j]);
+						}
+						px[i].Name=LastName(Fn[i+j],"y");
+						if(cbFileName.Checked)
+						{
+							tb[i].Text=LastName(Fn[i+j],"y");
+							if(cbGame.Checked==false)
+								tb[i].Text+="\r\n"+FbString(i+j)+"\r\n"+Fd[i+j];
+							else if(cbGame.Checked==true && 0>=nmUDmatrix.Value)
 							{
-								px[i].Image= Image.FromFile(Fn[i+j]);
+								tb[i].Text="close";
+								tb[i].ForeColor=tb[i].BackColor= System.Drawing.Color.Aquamarine;
 							}
-							px[i].Name=LastName(Fn[i+j],"y");
-							if(cbFileName.Checked)
-							{
-								tb[i].Text=LastName(Fn[i+j],"y");
-								if(cbGame.Checked==false)
-									tb[i].Text+="\r\n"+FbString(i+j)+"\r\n"+Fd[i+j];
-								else if(cbGame.Checked==true && 0>=nmUDmatrix.Value)
-								{
-									tb[i].Text="close";
-									tb[i].ForeColor=tb[i].BackColor= System.Drawing.Color.Aquamarine;
-								}
-							}
-							ImageAdj(ref px[i],pxleft[i] ,pxtop[i]);
+						}
+						ImageAdj(ref px[i],pxleft[i] ,pxtop[i]);
+					}
+					catch
+					{
+						try
+						{
+							px[i].Image= Image.FromFile(Fn[i+j]);
 						}
 						catch
 						{
-							try
-							{
-								px[i].Image= Image.FromFile(Fn[i+j]);
-							}
-							catch
-							{
-							}
 						}
 					}
 				}
-				else
-				{
-					if(cbFileName.Checked)
-						tb[i].Text="";
-					px[i].Image=null;
-					px[i].Left=pxleft[i];
-					px[i].Top=pxtop[i];
-					px[i].Width=pxwidth;
-					px[i].Height=pxheight;
-				}
+			}
+			else
+			{
+				if(cbFileName.Checked)
+					tb[i].Text="";
+				px[i].Image=null;
+				px[i].Left=pxleft[i];
+				px[i].Top=pxtop[i];
+				px[i].Width=pxwidth;
+				px[i].Height=pxheight;
+			}
 		}
 
 		private string FbString(int c)
