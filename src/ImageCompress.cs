@@ -386,15 +386,14 @@ namespace Opacy
 		{
 			int[] bytec = new int[nbyte];
 			int i1 = 0;
-			int holi = nbyte;
 			for (int i2 = 0; i2 < nbyte; i2++)
 			{
 				bytec[i2] = br.ReadByte();
 			}
-			for (int i3 = 0; i3 < holi; i3++)
+			for (int i3 = 0; i3 < nbyte; i3++)
 			{
 				int mtp = bytec[i3];
-				for (int i2 = 0; i2 < holi - i3 - 1; i2++)
+				for (int i2 = 0; i2 < nbyte - i3 - 1; i2++)
 				{
 					mtp *= 256;
 				}
@@ -439,92 +438,92 @@ namespace Opacy
 				s1.Close();
 				return false;
 			}
-			byte[] so = new byte[8];
+			byte[] bfSizeReserved = new byte[8];
 			for (int i2 = 0; i2 < 8; i2++)
 			{
-				so[i2] = br.ReadByte();
+				bfSizeReserved[i2] = br.ReadByte();
 			}
 
-			int num = br.ReadInt32();
-			int num2 = br.ReadInt32();
-			int num4 = br.ReadInt32();
-			int num3 = br.ReadInt32();
-			int num6 = num4;
-			if (num6 < num3)
+			int bfOffBits = br.ReadInt32();
+			int biSize = br.ReadInt32();
+			int biWidth = br.ReadInt32();
+			int biHeight = br.ReadInt32();
+			int maxSide = biWidth;
+			if (maxSide < biHeight)
 			{
-				num6 = num3;
+				maxSide = biHeight;
 			}
 
-			int num7 = 16;
-			if (((num6 / 8) <= 128))
+			int step = 16;
+			if (maxSide / 8 <= 128)
 			{
-				num7 = 8;
+				step = 8;
 			}
-			if (((num6 / 4) <= 128))
+			if (maxSide / 4 <= 128)
 			{
-				num7 = 4;
+				step = 4;
 			}
-			if (((num6 / 2) <= 128))
+			if (maxSide / 2 <= 128)
 			{
-				num7 = 2;
+				step = 2;
 			}
-			int num5 = num4;
-			num4 /= num7;
-			num3 /= num7;
+			int srcWidth = biWidth;
+			biWidth /= step;
+			biHeight /= step;
 
-			int num9 = br.ReadInt16();
-			int num10 = br.ReadInt16();
-			int num8 = 1;
-			if (8 < num10)
+			int biPlanes = br.ReadInt16();
+			int biBitCount = br.ReadInt16();
+			int bytesPerPixel = 1;
+			if (8 < biBitCount)
 			{
-				num8 = (int)(num10 / 8);
+				bytesPerPixel = biBitCount / 8;
 			}
 			//--- 1 バイトに満たない画素は間引けない ---
-			if (num10 < 8)
+			if (biBitCount < 8)
 			{
 				s1.Close();
 				return false;
 			}
 			
-			ms.SetLength(num + num4 * num3 * 3 + 1000);
+			ms.SetLength(bfOffBits + biWidth * biHeight * 3 + 1000);
 			BinaryWriter bw = new BinaryWriter(ms);
 
 			bw.Write(bfType1);
 			bw.Write(bfType2);
 			for (int i1 = 0; i1 < 8; i1++)
 			{
-				ms.WriteByte(so[i1]);
+				ms.WriteByte(bfSizeReserved[i1]);
 			}
-			bw.Write(num);
-			bw.Write(num2);
-			bw.Write(num4);
-			bw.Write(num3);
-			bw.Write((short)num9);
-			bw.Write((short)num10);
-			for (int i1 = 30; i1 < num; i1++)
+			bw.Write(bfOffBits);
+			bw.Write(biSize);
+			bw.Write(biWidth);
+			bw.Write(biHeight);
+			bw.Write((short)biPlanes);
+			bw.Write((short)biBitCount);
+			for (int i1 = 30; i1 < bfOffBits; i1++)
 			{
 				ms.WriteByte(br.ReadByte());
 			}
 
-			for (int i1 = 0; i1 < num3; i1++)
+			for (int i1 = 0; i1 < biHeight; i1++)
 			{
 
-				for (int i3 = 0; i3 < num4; i3++)
+				for (int i3 = 0; i3 < biWidth; i3++)
 				{
-					for (int i2 = 0; i2 < num8; i2++)
+					for (int i2 = 0; i2 < bytesPerPixel; i2++)
 					{
 						ms.WriteByte(br.ReadByte());
 					}
-					if (num7 > 1)
+					if (step > 1)
 					{
-						s1.Seek((num8 * (num7 - 1)), SeekOrigin.Current);
+						s1.Seek(bytesPerPixel * (step - 1), SeekOrigin.Current);
 					}
 				}
-				if (num7 > 1)
+				if (step > 1)
 				{
-					s1.Seek((num7 * ((num5 * num10 + 31) / 32 * 4) - num4 * num7 * num8), SeekOrigin.Current);
+					s1.Seek(step * ((srcWidth * biBitCount + 31) / 32 * 4) - biWidth * step * bytesPerPixel, SeekOrigin.Current);
 				}
-				for (int i3 = num4 * num8; i3 % 4 != 0; i3++)
+				for (int i3 = biWidth * bytesPerPixel; i3 % 4 != 0; i3++)
 				{
 					ms.WriteByte(0);
 				}
